@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using static GlobalStats;
+using GlobalStats;
 
 /// <summary>
 /// Этот класс управляет обработчиком кнопок переключения игры и отображения скора.

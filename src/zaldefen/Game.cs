@@ -1,9 +1,6 @@
 using System;
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using GlobalStats;
-using Plugins.SoundAndVibroControl;
 using Rx;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -181,6 +178,8 @@ namespace zaldefen
                 }).AddTo(this);
 
             soundController = SoundController.Instance;
+            // The music keeps playing through a restart: PlayNotPlaying does not start it again.
+            soundController.PlayNotPlaying("game_loop", true);
             // глобальный контроллер з музоном
             Play.Hand.hit.Subscribe(e=>
             {
@@ -387,6 +386,7 @@ namespace zaldefen
         private void ShowAdPopup()
         {
             rxPopup.SetActive(true);
+            rxPopup.GetComponent<RxPopup>().init();
 
             // First() takes only one ad result for each time the popup is shown. A failed or
             // skipped ad ends the game. A finished ad refills health after a health loss or

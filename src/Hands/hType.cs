@@ -1,0 +1,6 @@
+namespace Hands
+{
+    public enum hType { Women, Men }
+
+    public enum CallPriceSP { Coins }
+}

@@ -1,0 +1,3 @@
+namespace Rx {
+    public enum Id { Move, Timer, Settings, BuyHealth, Back, HardBack, Restart }
+}

@@ -1,0 +1,4 @@
+namespace zaldefen
+{
+    public enum State { Start, Pause, Resume, HealthWasted, TimeWasted, AdsRewarded, GameOver }
+}
