@@ -12,7 +12,8 @@ namespace UnityEngine
     public class Object
     {
         [NonSerialized] internal bool destroyed, doomed, keep;
-        public string name { get; set; } = "";
+        string _name = "";
+        public virtual string name { get => _name; set => _name = value; }
         public override string ToString() => name;
         static bool Dead(Object o) => o is null || o.destroyed;
         // The engine's null rule: a destroyed object equals null.
@@ -119,6 +120,7 @@ namespace UnityEngine
         [NonSerialized] internal readonly System.Reactive.Subjects.Subject<bool> disabled = new System.Reactive.Subjects.Subject<bool>();
         public GameObject gameObject => go;
         public Transform transform => go.transform;
+        public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
