@@ -281,7 +281,7 @@ namespace UnityEngine
         static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static int hold, pending = -1;
-        public const float Step60 = 1f / 60;
+        internal const float FrameTime = 1f / 60;
 
         public static void Scene(int index, Action build) => scenes[index] = build;
 
@@ -351,17 +351,17 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            Time.unscaledDeltaTime = Step60;
-            Time.deltaTime = Step60 * Time.timeScale;
+            Time.unscaledDeltaTime = FrameTime;
+            Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.realtimeSinceStartup += Step60;
+            Time.realtimeSinceStartup += FrameTime;
             Time.frameCount++;
             if (pending >= 0) LoadNow();
             foreach (var b in Behaviours()) Begin(b);
             foreach (var b in Behaviours())
                 if (!b.started) Begin(b);
                 else Call(b, "Update");
-            UniRx.Observable.Tick(Time.deltaTime);
+            Guard(() => UniRx.Observable.Tick(Time.deltaTime));
             foreach (var c in routines.ToList())
                 if (!c.endOfFrame && Time.time >= c.wakeAt && c.frame != Time.frameCount) Step(c);
             DG.Tweening.DOTween.Update(Time.deltaTime);
