@@ -225,6 +225,11 @@ public class JobTests : GameTest
         Assert.Equal("1:00", TextOf("TimerText"));
         Host.Run(1);
         Assert.Equal("0:59", TextOf("TimerText"));
+        Game.Health = 0;
+        Host.Key(KeyCode.Escape);
+        StartGame();
+        Assert.Null(Find("AdPopup"));
+        Assert.Equal((State.Start, 1f), (Game.state.Value, Time.timeScale));
     }
 
     [Theory]

@@ -357,6 +357,10 @@ namespace zaldefen
                 state.Value = State.TimeWasted;
             }).AddTo(this);
 
+            // State is static and keeps its value from the last scene. Setting Start before the
+            // subscriptions restores timeScale 1 after a reload from GameOver, and a wasted state
+            // left by Escape does not replay into the ad popup.
+            state.Value = State.Start;
             state.Subscribe(s =>
             {
                 // Only Start, Resume and AdsRewarded let time run. Pause, both wasted states and
@@ -378,9 +382,6 @@ namespace zaldefen
             // when the ad popup opens.
             state.Where(s => s == State.HealthWasted || s == State.TimeWasted)
                 .Subscribe(_ => ShowAdPopup()).AddTo(this);
-            // State is static and keeps its value from the last scene. Setting Start here restores
-            // timeScale 1 after a reload from GameOver.
-            state.Value = State.Start;
         }
 
         private void ShowAdPopup()
