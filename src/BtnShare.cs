@@ -50,7 +50,9 @@ public class BtnShare : MonoBehaviour
         float shareWidth = Screen.width;
         float shareHeight = Screen.height;
 
-        // RGB24 drops alpha; the size equals the full screen at capture time.
+        // RGB24 drops alpha; the size equals the full screen at capture time. The last share's
+        // texture has been saved by now and is released first.
+        if (tex != null) Destroy(tex);
         tex = new Texture2D((int) shareWidth, (int) shareHeight, TextureFormat.RGB24, false);
         tex.ReadPixels(new Rect(0, 0, shareWidth, shareHeight), 0, 0);
         tex.Apply();

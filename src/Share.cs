@@ -41,7 +41,7 @@ public class Share : MonoBehaviour
         AndroidJavaClass intentClass = new AndroidJavaClass ("android.content.Intent");
         AndroidJavaObject intentObject = new AndroidJavaObject ("android.content.Intent");
         intentObject.Call<AndroidJavaObject> ("setAction", intentClass.GetStatic<string> ("ACTION_SEND"));
-        intentObject.Call<AndroidJavaObject> ("setType", "image/*");
+        intentObject.Call<AndroidJavaObject> ("setType", "text/plain");
         intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_TEXT"),text);
         
         AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -65,19 +65,22 @@ public class Share : MonoBehaviour
         intentObject.Call<AndroidJavaObject> ("setType", "image/*");
         intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_TEXT"),text);
         
-        AndroidJavaClass uriClass = new AndroidJavaClass ("android.net.Uri");
+        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+        // The file lies in the app's own storage, so the other app gets a content URI from the
+        // FileProvider declared in Plugins/Android, with a grant to read it.
+        AndroidJavaClass providerClass = new AndroidJavaClass ("androidx.core.content.FileProvider");
         AndroidJavaObject fileObject = new AndroidJavaObject ("java.io.File", path);
-        AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject> ("fromFile", fileObject);
+        AndroidJavaObject uriObject = providerClass.CallStatic<AndroidJavaObject> ("getUriForFile", currentActivity, Application.identifier + ".fileprovider", fileObject);
         // The stream extra is attached only if the file exists; otherwise the intent still goes
         // out with just the text.
         bool fileExist = fileObject.Call<bool>("exists");
         Debug.Log("File exist : " + fileExist);
         if(fileExist){
             intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_STREAM"), uriObject);
+            intentObject.Call<AndroidJavaObject> ("addFlags", intentClass.GetStatic<int> ("FLAG_GRANT_READ_URI_PERMISSION"));
         }
         
-        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
         // Wrapping the intent in a chooser titled "Share" makes Android show the app picker every
         // time instead of using a remembered default.
         AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject> ("createChooser", intentObject, "Share");
@@ -96,19 +99,21 @@ public class Share : MonoBehaviour
         intentObject.Call<AndroidJavaObject> ("setType", "audio/*");
         intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_TEXT"),text);
         
-        AndroidJavaClass uriClass = new AndroidJavaClass ("android.net.Uri");
-        // The path goes straight to java.io.File, so it must be a full file path; unlike the image
-        // variant, this intent starts without a chooser.
+        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaClass providerClass = new AndroidJavaClass ("androidx.core.content.FileProvider");
+        // The path goes straight to java.io.File, so it must be a full file path inside the app's
+        // storage that the FileProvider serves; unlike the image variant, this intent starts
+        // without a chooser.
         AndroidJavaObject fileObject = new AndroidJavaObject ("java.io.File", path);
-        AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject> ("fromFile", fileObject);
+        AndroidJavaObject uriObject = providerClass.CallStatic<AndroidJavaObject> ("getUriForFile", currentActivity, Application.identifier + ".fileprovider", fileObject);
         bool fileExist = fileObject.Call<bool>("exists");
         Debug.Log("File exist : " + fileExist);
         if(fileExist){
             intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_STREAM"), uriObject);
+            intentObject.Call<AndroidJavaObject> ("addFlags", intentClass.GetStatic<int> ("FLAG_GRANT_READ_URI_PERMISSION"));
         }
         
-        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
         currentActivity.Call("startActivity",  intentObject );
         
     }

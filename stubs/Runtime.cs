@@ -40,6 +40,8 @@ namespace UnityEngine
     {
         /// <summary>False: the stand-in is a player, as users run the game.</summary>
         public static bool isEditor => false;
+        /// <summary>The package name a build would have.</summary>
+        public static string identifier => "com.example.knifegame";
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         static string data = Path.Combine(Path.GetTempPath(), "game-data");
         public static string persistentDataPath

@@ -282,7 +282,8 @@ public class JobTests : GameTest
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(file).Take(4));
         var output = Output();
         Assert.Contains("EXTRA_TEXT\", \"I play the knife game. My score: 3 #sampleapps", output);
-        Assert.Contains("putExtra(\"android.content.Intent.EXTRA_STREAM\"", output);
+        Assert.Contains("putExtra(\"android.content.Intent.EXTRA_STREAM\", androidx.core.content.FileProvider.getUriForFile(com.unity3d.player.UnityPlayer.currentActivity, \"com.example.knifegame.fileprovider\"", output);
+        Assert.Contains("addFlags", output);
         Assert.Contains("startActivity(android.content.Intent.createChooser", output);
         Assert.True(Find("MenuButton").activeSelf);
     }
@@ -294,15 +295,19 @@ public class JobTests : GameTest
         Host.Frame();
         var output = Output();
         Assert.Contains("EXTRA_TEXT\", \"hello\")", output);
+        Assert.Contains("setType(\"text/plain\")", output);
         Assert.Contains("currentActivity.startActivity(android.content.Intent)", output);
-        var path = Path.GetTempFileName();
+        var path = Path.Combine(Application.persistentDataPath, "song.ogg");
+        File.WriteAllBytes(path, new byte[1]);
         Share.inst.OnShareTextWithAudio("song", path);
         Host.Frame();
         Assert.Contains("setType(\"audio/*\")", output = Output());
-        Assert.Contains("EXTRA_STREAM", output);
+        Assert.Contains("EXTRA_STREAM\", androidx.core.content.FileProvider.getUriForFile", output);
+        Assert.Contains("addFlags", output);
         Share.inst.OnShareTextWithAudio("song", path + ".missing");
         Host.Frame();
         Assert.DoesNotContain("EXTRA_STREAM", output = Output());
+        Assert.DoesNotContain("addFlags", output);
         Assert.Contains("File exist : False", output);
     }
 
